@@ -1,0 +1,21 @@
+using System.Collections.Generic;using UnityEngine;
+using UnityEngine.UI;
+
+public class VolumeSlider : MonoBehaviour
+{
+    public AudioSource moveSound;
+ 
+    public void UpdateSlider()
+    {
+        if (!moveSound.isPlaying){moveSound.Play();}        
+
+        float _volume = GetComponent<Slider>().value;
+        AudioListener.volume = _volume;
+        DataManager.SetVolume(_volume);
+        // StartManager.Instance must already be set, or this throws before the change reaches the
+        // menu.
+        StartManager.Instance.SetMaxVolume(_volume);
+
+    
+    }
+}
