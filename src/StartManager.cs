@@ -56,6 +56,7 @@ public class StartManager : MonoBehaviour
     #region Start/GPGS
     void Start()
     {
+        GooglePlayStart();
         SetStartData();
         StartCoroutine(FadeIn(0.55f));
         LoadIdealStartScene();
@@ -339,9 +340,9 @@ public class StartManager : MonoBehaviour
         // gives size 2.5. Zoom and Unzoom only move the camera, and this line drives its size.
         float dif = (currFinish / startFinish);
 
-        // At either end a distance is 0, which makes the ratio NaN or 0, so the size is left
-        // unchanged.
-        if (startFinish != 0 && currFinish != 0)
+        // With no distance to cover the ratio is NaN, so the size is left unchanged; on arrival it
+        // is 0, which shrinks the size to 0 and ends the zoom.
+        if (startFinish != 0)
         {
             Camera.main.orthographicSize = _startCamZoom * dif;
         }

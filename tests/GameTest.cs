@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine stand-in and the game keep static state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test is a new start of the game: the game's statics as at launch, a clean engine, a save
+/// folder of its own, a fixed random seed, and the printed output captured.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    private static Dictionary<FieldInfo, object> _launchStatics;
+    private readonly TextWriter _console = Console.Out;
+    private readonly string _folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly StringWriter output = new StringWriter();
+
+    protected GameTest()
+    {
+        _launchStatics ??= typeof(DataManager).Assembly.GetTypes()
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.DeclaringType.ContainsGenericParameters)
+            .ToDictionary(f => f, f => f.GetValue(null));
+        foreach (KeyValuePair<FieldInfo, object> field in _launchStatics)
+            field.Key.SetValue(null, field.Value);
+        Engine.Reset();
+        Scenes.Register();
+        UnityEngine.Random.InitState(7);
+        Directory.CreateDirectory(_folder);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(_folder, "game"));
+        Console.SetOut(output);
+    }
+
+    protected string SavePath => Path.Combine(_folder, "game_Data" + SaveData.extension);
+
+    /// <summary>Starts the game at a scene, as the host does.</summary>
+    protected void Launch(string scene = "Start")
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Step();
+    }
+
+    /// <summary>Runs the example host's input commands.</summary>
+    protected void Play(params string[] commands)
+    {
+        foreach (string command in commands)
+            Program.Run(command);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(_console);
+        Directory.Delete(_folder, true);
+    }
+}
