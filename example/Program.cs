@@ -16,6 +16,8 @@ public static class Program
     public static void Main()
     {
         Scenes.Register();
+        // A fixed seed, so that the same input replays the same run.
+        UnityEngine.Random.InitState(1);
         SceneManager.LoadScene("Start");
         Engine.Step();
         string line;

@@ -28,10 +28,11 @@ public static class Scenes
         {
             int level = i;
             string next = "Level_" + (level + 1);
-            // The last level is the traveler's.
-            Engine.RegisterScene("Level_" + level, () => Level(next, level == 5, "Start"));
+            // The last level is the traveler's. Stars hurt little in the first level and enough to
+            // end a run in the others.
+            Engine.RegisterScene("Level_" + level, () => Level(next, level == 5, "Start", level == 1 ? 1 : 10));
             if (level < 5)
-                Engine.RegisterScene("Level_" + level + "_Endless", () => Level(next, false, "Start_Endless"));
+                Engine.RegisterScene("Level_" + level + "_Endless", () => Level(next, false, "Start_Endless", 10));
         }
     }
 
@@ -139,7 +140,7 @@ public static class Scenes
         return thing;
     }
 
-    static void Level(string next, bool traveler, string sceneOnEnd)
+    static void Level(string next, bool traveler, string sceneOnEnd, int starDamage)
     {
         Make("Data").AddComponent<DataManager>();
 
@@ -165,6 +166,10 @@ public static class Scenes
         spark.winLine = win.gameObject;
 
         Star star = Thing<Star>("Star", 0.2f);
+        RedStar redStar = Thing<RedStar>("RedStar", 0.2f);
+        PinkStar pinkStar = Thing<PinkStar>("PinkStar", 0.2f);
+        ShootingStar shootingStar = Thing<ShootingStar>("ShootingStar", 0.2f);
+        star.damage = redStar.damage = pinkStar.damage = shootingStar.damage = starDamage;
         Blackhole blackhole = Thing<Blackhole>("Blackhole", 0.4f);
         blackhole.hitSound = Sound("BlackholeHit", 0.2f);
         blackhole.gameObject.AddComponent<SpinningObject>();
@@ -176,9 +181,9 @@ public static class Scenes
         spark.spawns = new[]
         {
             new SpawnData { obj = star.gameObject, minDistance = 0, maxDistance = 500, frequencey = 10 },
-            new SpawnData { obj = Thing<RedStar>("RedStar", 0.2f).gameObject, minDistance = 0, maxDistance = 500, frequencey = 5 },
-            new SpawnData { obj = Thing<PinkStar>("PinkStar", 0.2f).gameObject, minDistance = 50, maxDistance = 500, frequencey = 3 },
-            new SpawnData { obj = Thing<ShootingStar>("ShootingStar", 0.2f).gameObject, minDistance = 0, maxDistance = 500, frequencey = 3 },
+            new SpawnData { obj = redStar.gameObject, minDistance = 0, maxDistance = 500, frequencey = 5 },
+            new SpawnData { obj = pinkStar.gameObject, minDistance = 50, maxDistance = 500, frequencey = 3 },
+            new SpawnData { obj = shootingStar.gameObject, minDistance = 0, maxDistance = 500, frequencey = 3 },
             new SpawnData { obj = blackhole.gameObject, minDistance = 100, maxDistance = 500, frequencey = 1 },
             new SpawnData { obj = Thing<GravityRadius>("GravityRadius", 0.5f).gameObject, minDistance = 0, maxDistance = 500, frequencey = 2 },
             new SpawnData { obj = boost.gameObject, minDistance = 0, maxDistance = 500, frequencey = 1 },
