@@ -316,8 +316,8 @@ public class StartManager : MonoBehaviour
     {
         Color c = cameraFade.color;
         // Fade grows as the camera zooms in. Size 1 gives alpha 0.3, and size 0.3 gives alpha 1,
-        // which snaps the size to 0.
-        c.a = 1.3f - Camera.main.orthographicSize;
+        // which snaps the size to 0. Larger sizes give alpha 0, so the full volume.
+        c.a = Mathf.Clamp01(1.3f - Camera.main.orthographicSize);
         cameraFade.color = c;
         // Listener volume is max × (1 − alpha). For example, max 0.8 and alpha 0.5 give 0.4. This
         // runs every frame, so other volume writes must also go through SetMaxVolume.

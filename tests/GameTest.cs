@@ -46,6 +46,40 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
+    /// <summary>A save file as an earlier run would have left it.</summary>
+    protected void Saved(params (string key, object value)[] values)
+    {
+        SaveData data = new SaveData("_Data");
+        foreach ((string key, object value) in values)
+            data[key] = value;
+        data.Save(SavePath);
+    }
+
+    /// <summary>Presses a menu zone (dy pixels off its centre) and holds until the zoom ends.</summary>
+    protected void PressZone(string zone, float dy = 0)
+    {
+        (string name, float x, float y) z = Scenes.MenuZones.Concat(Scenes.EndlessZones).First(q => q.name == zone);
+        Play("mouse " + (540 + z.x * 192) + " " + (960 + z.y * 192 + dy), "down", "wait 20", "up", "wait 1");
+    }
+
+    /// <summary>From the menu into a zone's level, past its intro, with the pointer at the centre.</summary>
+    protected void EnterLevel(string zone, float dy = 0)
+    {
+        PressZone(zone, dy);
+        Play("mouse 540 960", "wait 130");
+    }
+
+    protected static T Find<T>(string name) where T : Component =>
+        UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+
+    protected static WanderingSpark Spark => (WanderingSpark)global::Spark.Instance;
+
+    /// <summary>A copy of one of the level's prefabs, placed beside the spark.</summary>
+    protected static GameObject Place(GameObject prefab, float dx = 0, float dy = 0) =>
+        UnityEngine.Object.Instantiate(prefab, Spark.transform.position + new Vector3(dx, dy), Quaternion.identity);
+
+    protected string Scene => SceneManager.GetActiveScene().name;
+
     /// <summary>Runs the example host's input commands.</summary>
     protected void Play(params string[] commands)
     {

@@ -1,0 +1,87 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class OptionsTests : GameTest
+{
+    [Fact]
+    public void OptionsPanel_SlidesInWithItsBackdrop_AndOutWhenPressedAgain()
+    {
+        Launch();
+        Image backdrop = Find<Image>("Backdrop");
+        RectTransform panel = OptionsManager.optionsManager.optionsPanel;
+        Assert.False(panel.gameObject.activeSelf);
+
+        Play("press Options OpenMenu", "wait 120");
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.True(panel.position.y > -0.1f);
+        Assert.True(backdrop.color.a >= 0.6f);
+
+        Play("press Options OpenMenu", "wait 120");
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.True(backdrop.color.a <= 0);
+    }
+
+    [Fact]
+    public void VolumeSlider_SetsTheListener_SavesIt_AndTheMenuKeepsIt()
+    {
+        Launch();
+        Play("press Options OpenMenu", "wait 30", "slide VolumeSlider 0.3", "wait 30");
+        Assert.Equal(0.3f, AudioListener.volume, 3);
+        Assert.Equal(0.3f, SaveData.Load(SavePath).GetValue<float>("Volume"));
+    }
+
+    [Fact]
+    public void MusicToggle_IsSaved_ShowsTheMutedIcon_StopsTheMenuMusic_AndKeepsItOutOfLevels()
+    {
+        Launch();
+        Play("press MusicButton ToggleMusic", "wait 1");
+        Assert.False(SaveData.Load(SavePath).GetValue<bool>("Music_On"));
+        Assert.NotNull(Find<Image>("Muted"));
+        Assert.False(Find<AudioSource>("MenuMusic(Clone)").isPlaying);
+
+        Play("press MusicButton ToggleMusic", "wait 1");
+        Assert.Null(Find<Image>("Muted"));
+        Assert.True(Find<AudioSource>("MenuMusic(Clone)").isPlaying);
+
+        Play("press MusicButton ToggleMusic");
+        EnterLevel("Level_1");
+        Assert.Null(Find<AudioSource>("LevelMusic(Clone)"));
+    }
+
+    [Fact]
+    public void LevelMusic_PlaysWhenEnabled()
+    {
+        Launch();
+        EnterLevel("Level_1");
+        Assert.True(Find<AudioSource>("LevelMusic(Clone)").isPlaying);
+    }
+
+    [Fact]
+    public void VibrateToggle_IsSaved_ShowsItsIcon_VibratesOnceWhenTurnedOn_AndSilencesTheSpark()
+    {
+        Launch();
+        Play("press VibrateButton ToggleVibrate");
+        Assert.False(SaveData.Load(SavePath).GetValue<bool>("Vibrating"));
+        Assert.NotNull(Find<Image>("Off"));
+        Assert.DoesNotContain("device: vibrate", output.ToString());
+
+        EnterLevel("Level_1");
+        Spark.Damage(1);
+        Assert.DoesNotContain("device: vibrate", output.ToString());
+
+        Launch();
+        Play("press VibrateButton ToggleVibrate");
+        Assert.Single(output.ToString().Split('\n'), l => l == "device: vibrate");
+        Assert.True(DataManager.GetVibrating());
+    }
+
+    [Fact]
+    public void Leaderboard_SignsInAtMenuStart_AndTheButtonShowsIt()
+    {
+        Launch();
+        Assert.Contains("social: signed in", output.ToString());
+        Play("press MainCamera ShowGooglePlayLeaderboard");
+        Assert.Contains("social: leaderboard shown", output.ToString());
+    }
+}
