@@ -12,7 +12,7 @@ public class DataManager : MonoBehaviour
     private static string filePath;
     private static string fileName;
 
-    void Start()
+    void Awake()
     {
         LoadData();
     }

@@ -8,8 +8,7 @@ public class MusicToggle : MonoBehaviour
     private bool _on = true;
 
     /// <summary>
-    /// Awake runs before other Starts, so data may still be null here; IsMusicEnabled then reports
-    /// true.
+    /// DataManager loads the save in its Awake, and the scenes make it first.
     /// </summary>
     void Awake()
     {

@@ -208,20 +208,6 @@ public class StartManager : MonoBehaviour
             _currTrack = Instantiate(musicTrack, transform).GetComponent<AudioSource>();
         }
 
-        if (bestAttempt != null)
-        {
-            // This reads the static value left by an earlier menu load, because the loop below
-            // sets it only afterwards. While it is 0 the text stays empty.
-            if(_highestLevelDistance <= 0)
-            {
-                bestAttempt.text = string.Empty;
-            }
-            else
-            {
-                bestAttempt.text = DataManager.GetBestDistance() + "/" + _highestLevelDistance;
-            }
-        }
-
         if (zones != null)
         {
             _endlessMode = zones.transform.GetChild(0).GetComponent<LevelZone>().endlessMode;
@@ -238,6 +224,19 @@ public class StartManager : MonoBehaviour
             }
         }
         
+        if (bestAttempt != null)
+        {
+            // While no unlocked zone gives a distance the text stays empty.
+            if(_highestLevelDistance <= 0)
+            {
+                bestAttempt.text = string.Empty;
+            }
+            else
+            {
+                bestAttempt.text = DataManager.GetBestDistance() + "/" + _highestLevelDistance;
+            }
+        }
+
         if (EndlessMode())
         {
             for (int i = 0; i < zones.transform.childCount; i++)

@@ -46,6 +46,13 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
+    /// <summary>A save with Level_2 reached, a best distance of 7, and music and vibration off.</summary>
+    protected static readonly (string key, object value)[] QuietSave =
+    {
+        ("Level_1", true), ("Start_Endless", true), ("Level_2", true), ("Best_Distance", 7),
+        ("Music_On", false), ("Vibrating", false),
+    };
+
     /// <summary>A save file as an earlier run would have left it.</summary>
     protected void Saved(params (string key, object value)[] values)
     {

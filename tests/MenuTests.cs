@@ -6,18 +6,18 @@ public class MenuTests : GameTest
     static float Shade(string zone) => Find<LevelZone>(zone).shader.GetComponent<SpriteRenderer>().color.a;
 
     [Fact]
-    public void Menu_FadesIn_PlaysMusic_ShadesZonesFromTheSave_AndShowsBestAttempt()
+    public void Menu_AtLaunch_FadesIn_ShadesZonesAndShowsBestAttemptAndTogglesFromTheSave()
     {
-        Saved(("Level_1", true), ("Start_Endless", true), ("Level_2", true), ("Best_Distance", 84));
+        Saved(QuietSave);
         Launch();
+        Assert.Equal("7/500", Find<TMPro.TMP_Text>("BestAttempt").text);
+        Assert.NotNull(Find<UnityEngine.UI.Image>("Muted"));
+        Assert.NotNull(Find<UnityEngine.UI.Image>("Off"));
         Play("wait 120");
         Assert.True(Find<UnityEngine.UI.Image>("Fade").color.a <= 0);
-        Assert.True(Find<AudioSource>("MenuMusic(Clone)").isPlaying);
+        Assert.Null(Find<AudioSource>("MenuMusic(Clone)"));
         Assert.Equal(100f / 255, Shade("Level_2"), 3);
         Assert.Equal(200f / 255, Shade("Level_3"), 3);
-
-        Launch();
-        Assert.Equal("84/500", Find<TMPro.TMP_Text>("BestAttempt").text);
 
         DataManager.UnlockLevel("Level_5");
         Launch();

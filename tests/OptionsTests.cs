@@ -32,19 +32,19 @@ public class OptionsTests : GameTest
     }
 
     [Fact]
-    public void MusicToggle_IsSaved_ShowsTheMutedIcon_StopsTheMenuMusic_AndKeepsItOutOfLevels()
+    public void MusicToggle_StartsTheMenuMusic_IsSaved_HidesTheMutedIcon_AndOffKeepsItOutOfLevels()
     {
+        Saved(QuietSave);
         Launch();
         Play("press MusicButton ToggleMusic", "wait 1");
-        Assert.False(SaveData.Load(SavePath).GetValue<bool>("Music_On"));
-        Assert.NotNull(Find<Image>("Muted"));
-        Assert.False(Find<AudioSource>("MenuMusic(Clone)").isPlaying);
-
-        Play("press MusicButton ToggleMusic", "wait 1");
+        Assert.True(SaveData.Load(SavePath).GetValue<bool>("Music_On"));
         Assert.Null(Find<Image>("Muted"));
         Assert.True(Find<AudioSource>("MenuMusic(Clone)").isPlaying);
 
-        Play("press MusicButton ToggleMusic");
+        Play("press MusicButton ToggleMusic", "wait 1");
+        Assert.NotNull(Find<Image>("Muted"));
+        Assert.False(Find<AudioSource>("MenuMusic(Clone)").isPlaying);
+
         EnterLevel("Level_1");
         Assert.Null(Find<AudioSource>("LevelMusic(Clone)"));
     }
@@ -58,22 +58,21 @@ public class OptionsTests : GameTest
     }
 
     [Fact]
-    public void VibrateToggle_IsSaved_ShowsItsIcon_VibratesOnceWhenTurnedOn_AndSilencesTheSpark()
+    public void VibrateToggle_VibratesOnceWhenTurnedOn_IsSaved_HidesItsIcon_AndOffSilencesTheSpark()
     {
-        Launch();
-        Play("press VibrateButton ToggleVibrate");
-        Assert.False(SaveData.Load(SavePath).GetValue<bool>("Vibrating"));
-        Assert.NotNull(Find<Image>("Off"));
-        Assert.DoesNotContain("device: vibrate", output.ToString());
-
-        EnterLevel("Level_1");
-        Spark.Damage(1);
-        Assert.DoesNotContain("device: vibrate", output.ToString());
-
+        Saved(QuietSave);
         Launch();
         Play("press VibrateButton ToggleVibrate");
         Assert.Single(output.ToString().Split('\n'), l => l == "device: vibrate");
-        Assert.True(DataManager.GetVibrating());
+        Assert.True(SaveData.Load(SavePath).GetValue<bool>("Vibrating"));
+        Assert.Null(Find<Image>("Off"));
+
+        Play("press VibrateButton ToggleVibrate");
+        Assert.False(DataManager.GetVibrating());
+        Assert.NotNull(Find<Image>("Off"));
+        EnterLevel("Level_1");
+        Spark.Damage(1);
+        Assert.Single(output.ToString().Split('\n'), l => l == "device: vibrate");
     }
 
     [Fact]
