@@ -50,9 +50,10 @@ public class OptionsTests : GameTest
     }
 
     [Fact]
-    public void LevelMusic_PlaysWhenEnabled()
+    public void MenuAndLevelMusic_PlayWhenEnabled()
     {
         Launch();
+        Assert.True(Find<AudioSource>("MenuMusic(Clone)").isPlaying);
         EnterLevel("Level_1");
         Assert.True(Find<AudioSource>("LevelMusic(Clone)").isPlaying);
     }
