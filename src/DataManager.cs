@@ -20,9 +20,7 @@ public class DataManager : MonoBehaviour
     public static void LoadData()
     {
         fileName = "_Data";
-        // persistentDataPath has no trailing separator, so the file sits beside that folder with
-        // the folder name as a prefix.
-        filePath = Application.persistentDataPath + fileName + SaveData.extension;
+        filePath = Path.Combine(Application.persistentDataPath, fileName + SaveData.extension);
         if (File.Exists(filePath))
         {
             data = SaveData.Load(filePath);

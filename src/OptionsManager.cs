@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections;
 
 /// <summary>
-/// The open flag is static, so it is shared by all instances and survives scene loads.
+/// The open flag is static, so it is shared by all instances; Start closes it with the panel.
 /// </summary>
 public class OptionsManager : MonoBehaviour
 {
@@ -32,6 +32,7 @@ public class OptionsManager : MonoBehaviour
         if (optionsManager == null)
             optionsManager = this;
         optionsPanel.gameObject.SetActive(false);
+        _isOptionsMenuOpen = false;
     }
 
     public static OptionsManager optionsManager = null;

@@ -106,6 +106,11 @@ public class Spark : MonoBehaviour
     private float _boostSpeed;
 
     /// <summary>
+    /// The coroutine lowering the current boost
+    /// </summary>
+    private Coroutine _boosting;
+
+    /// <summary>
     /// Alive
     /// </summary>
     private bool isAlive;
@@ -285,10 +290,10 @@ public class Spark : MonoBehaviour
     /// <param name="lifeTime"></param>
     public void SpeedBoost(float speed, float lifeTime)
     {
-        // A new boost overwrites the current speed and starts another coroutine. Every running
-        // coroutine keeps lowering the same value.
+        // A new boost overwrites the current speed and replaces the coroutine lowering it.
         _boostSpeed = speed;
-        StartCoroutine(Boosting(lifeTime));
+        if (_boosting != null) StopCoroutine(_boosting);
+        _boosting = StartCoroutine(Boosting(lifeTime));
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ public class StartManager : MonoBehaviour
     private static int _highestLevelDistance;
     private static LevelZone _zoneData;
 
-    private static bool _firstOpen;
+    private static bool _firstOpen = true;
     private Vector3 _cameraStartPos;
     private float _startCamZoom;
     private float _maxVolume;

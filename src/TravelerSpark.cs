@@ -18,11 +18,11 @@ public class TravelerSpark : WanderingSpark {
                 SpawnObject(2f);
                 posAtLastSpawn = transform.position;
             }
-            lastFramePos = transform.position;
 
 
             CheckForMatter();
             UpdateStats();
+            lastFramePos = transform.position;
 
         }
     }

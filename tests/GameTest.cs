@@ -33,11 +33,11 @@ public abstract class GameTest : IDisposable
         Scenes.Register();
         UnityEngine.Random.InitState(7);
         Directory.CreateDirectory(_folder);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(_folder, "game"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", _folder);
         Console.SetOut(output);
     }
 
-    protected string SavePath => Path.Combine(_folder, "game_Data" + SaveData.extension);
+    protected string SavePath => Path.Combine(_folder, "_Data" + SaveData.extension);
 
     /// <summary>Starts the game at a scene, as the host does.</summary>
     protected void Launch(string scene = "Start")

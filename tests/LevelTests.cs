@@ -220,5 +220,9 @@ public class LevelTests : GameTest
         Play("mouse 540 1500", "wait 60");
         Assert.True(Spark.transform.position.x - start.x > 7);
         Assert.True(Spark.transform.position.y > start.y + 0.5f);
+
+        // Level_5 heads down and right; steering up takes the spark off course and the indicator shows.
+        Play("mouse 540 1900", "wait 30");
+        Assert.True(Find<SpriteRenderer>("Indicator").color.a > 0);
     }
 }

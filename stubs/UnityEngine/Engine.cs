@@ -186,7 +186,7 @@ namespace UnityEngine
                 _routines.Add(r);
                 Advance(r);
             }
-            return new Coroutine();
+            return new Coroutine { Stop = () => r.done = true };
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
@@ -307,7 +307,7 @@ namespace UnityEngine
         }
     }
 
-    public class Coroutine { }
+    public class Coroutine { internal Action Stop; }
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
     public class WaitForFixedUpdate : YieldInstruction { }

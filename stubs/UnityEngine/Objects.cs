@@ -102,6 +102,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
+        public void StopCoroutine(Coroutine routine) => routine.Stop();
     }
 
     public class Transform : Component
