@@ -35,7 +35,7 @@ public class GravityRadius : Interactable
     {
         // The pull falls off with distance, and the +1 keeps it finite at zero. For example,
         // radius 2 at distance 3 gives 10*2/4 = 5 units per second.
-        float gravityMultiplyer = 10 * radius / ((Vector2.Distance(transform.position, spark.transform.position) +1f));
+        float gravityMultiplyer = 10 * radius / (Vector2.Distance(transform.position, spark.transform.position) + 1f);
         gravityMultiplyer *= strengthMultiplyer;
         spark.transform.position = Vector3.MoveTowards(spark.transform.position, transform.position, Time.deltaTime * gravityMultiplyer);
     }

@@ -168,10 +168,10 @@ public class Spark : MonoBehaviour
         var emi = GetComponent<ParticleSystem>().emission;
         // With startHP 100, maxHP 200 and maxEmission 200, the trail emits 100 per second and the
         // head 1 + 40*0.5 = 21.
-        emi.rateOverTime = maxEmission * ((float)startHP / (float)maxHP);
+        emi.rateOverTime = maxEmission * ((float)startHP / maxHP);
 
         var emiTip = head.GetComponent<ParticleSystem>().emission;
-        emiTip.rateOverTime = 1 + maxEmission / 5 * ((float)startHP / (float)maxHP);
+        emiTip.rateOverTime = 1 + maxEmission / 5 * ((float)startHP / maxHP);
 
         // Move does nothing until this point.
         isAlive = true;
@@ -243,7 +243,7 @@ public class Spark : MonoBehaviour
         if (_currHp + growth < maxHP)
         {
             _currHp += growth;
-            emi.rateOverTime = maxEmission * ((float)_currHp / (float)maxHP); 
+            emi.rateOverTime = maxEmission * ((float)_currHp / maxHP); 
         }
         else
         {
@@ -252,10 +252,10 @@ public class Spark : MonoBehaviour
         }
 
         // The GUI gets a fraction between 0 and 1 of maxHP.
-        GUIManager.SetHP((float)_currHp / (float)maxHP);
+        GUIManager.SetHP((float)_currHp / maxHP);
 
         var emiTip = head.GetComponent<ParticleSystem>().emission;
-        emiTip.rateOverTime = 1 + maxEmission / 5 * ((float)_currHp / (float)maxHP);
+        emiTip.rateOverTime = 1 + maxEmission / 5 * ((float)_currHp / maxHP);
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ public class Spark : MonoBehaviour
         // There is no lower clamp here, so HP can fall below zero.
         _currHp -= damage;
         var emi = GetComponent<ParticleSystem>().emission;
-        emi.rateOverTime = maxEmission * ((float)_currHp / (float)maxHP);
+        emi.rateOverTime = maxEmission * ((float)_currHp / maxHP);
 
         // Shake strength grows with damage: 5 damage gives 0.01.
         StartCoroutine(CameraAnimtor.CameraShake(.25f, damage / 500f));
@@ -279,8 +279,8 @@ public class Spark : MonoBehaviour
         if (_currHp < 0) Death();
 
         var emiTip = head.GetComponent<ParticleSystem>().emission;
-        emiTip.rateOverTime = 1 + maxEmission / 5 * ((float)_currHp / (float)maxHP);
-        GUIManager.SetHP((float)_currHp / (float)maxHP);
+        emiTip.rateOverTime = 1 + maxEmission / 5 * ((float)_currHp / maxHP);
+        GUIManager.SetHP((float)_currHp / maxHP);
     }
 
     /// <summary>

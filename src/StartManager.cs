@@ -337,7 +337,7 @@ public class StartManager : MonoBehaviour
 
         // Ratio of the remaining distance to the full distance. Start size 5 at the halfway point
         // gives size 2.5. Zoom and Unzoom only move the camera, and this line drives its size.
-        float dif = (currFinish / startFinish);
+        float dif = currFinish / startFinish;
 
         // With no distance to cover the ratio is NaN, so the size is left unchanged; on arrival it
         // is 0, which shrinks the size to 0 and ends the zoom.

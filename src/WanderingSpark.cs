@@ -189,7 +189,7 @@ public class WanderingSpark : Spark
         DataManager.UnlockLevel(nextLevelID);
         // length of string - 1
         DataManager.UnlockLevel(nextLevelID.Substring(0, nextLevelID.Length - 1) +
-            ((int)char.GetNumericValue(nextLevelID[nextLevelID.Length - 1]) - 1) + "_" + "Endless");
+            ((int)char.GetNumericValue(nextLevelID[nextLevelID.Length - 1]) - 1) + "_Endless");
         if (StartManager.Instance.EndlessMode())
             GUIManager.manager.FadeToScene("Start_Endless", 0.3f);
         else
@@ -229,7 +229,6 @@ public class WanderingSpark : Spark
     {
         if (_spawning)
         {
-            Vector2 pos = transform.position;
             float distFromEnd = StartManager.CurrentLevelDistance() - _distance;
             bool[] spawnsInRange = new bool[spawns.Length];
             for (int i = 0; i < spawns.Length; i++)
@@ -303,8 +302,8 @@ public class WanderingSpark : Spark
         Vector3 newPos = from;
         float randomSpawnAngle = Random.Range(-45f, 45f);
 
-        newPos.x += Mathf.Cos((float)(Mathf.Deg2Rad * (angle + randomSpawnAngle))) * spawnRadius;
-        newPos.y += Mathf.Sin((float)(Mathf.Deg2Rad * (angle + randomSpawnAngle))) * spawnRadius;
+        newPos.x += Mathf.Cos(Mathf.Deg2Rad * (angle + randomSpawnAngle)) * spawnRadius;
+        newPos.y += Mathf.Sin(Mathf.Deg2Rad * (angle + randomSpawnAngle)) * spawnRadius;
 
         return newPos;
     }
