@@ -98,7 +98,6 @@ public class GUIManager : MonoBehaviour
     public void PlayAd()
     {
         if (_playAd && Advertisement.IsReady()) Advertisement.Show("video");
-        else return;
     }
 
     public void FadeToScene(string newScene, float speed = 1)
@@ -148,6 +147,6 @@ public class GUIManager : MonoBehaviour
         if (percentage > 1)
             percentage = 1;
         manager.hpBar.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = ((int)(percentage * 100)).ToString() + "%";
-        manager.hpBar.GetComponent<Image>().fillAmount = percentage;
+        manager.hpBar.fillAmount = percentage;
     }
 }

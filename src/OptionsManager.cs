@@ -24,10 +24,10 @@ public class OptionsManager : MonoBehaviour
 
         slider.value = DataManager.GetVolume();
 
-        Vector3 optionsCenter = optionsPanel.transform.position;
+        Vector3 optionsCenter = optionsPanel.position;
         // Hidden position is 1/20 of screen height below the origin, in world units.
         optionsCenter.y = -Screen.height / 20f;
-        optionsPanel.transform.position = optionsCenter;
+        optionsPanel.position = optionsCenter;
 
         if (optionsManager == null)
             optionsManager = this;
@@ -66,9 +66,9 @@ public class OptionsManager : MonoBehaviour
         target.y = 0;
         // Lerp only approaches 0, so the loop stops once the panel passes y = 0 through frame
         // overshoot or float rounding.
-        while (optionsPanel.transform.position.y < 0)
+        while (optionsPanel.position.y < 0)
         {
-            optionsPanel.transform.position = Vector3.Lerp(optionsPanel.transform.position, target, Time.deltaTime * 5);
+            optionsPanel.position = Vector3.Lerp(optionsPanel.position, target, Time.deltaTime * 5);
             yield return new WaitForFixedUpdate();
         }
         yield return null;
@@ -78,9 +78,9 @@ public class OptionsManager : MonoBehaviour
     {
         Vector3 target = transform.position;
         target.y = -Screen.height / 20f;
-        while (optionsPanel.transform.position.y > target.y)
+        while (optionsPanel.position.y > target.y)
         {
-            optionsPanel.transform.position = Vector3.MoveTowards(optionsPanel.transform.position, target, Time.deltaTime * 50);
+            optionsPanel.position = Vector3.MoveTowards(optionsPanel.position, target, Time.deltaTime * 50);
             yield return new WaitForFixedUpdate();
         }
         optionsPanel.gameObject.SetActive(false);

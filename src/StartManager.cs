@@ -164,9 +164,9 @@ public class StartManager : MonoBehaviour
                 Color m = leaderboardButton.transform.GetChild(0).GetComponent<Image>().color;
                 m.a = o.a;
                 leaderboardButton.transform.GetChild(0).GetComponent<Image>().color = m;
-                Color l = leaderboardButton.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color;
+                Color l = leaderboardButton.transform.GetChild(0).GetChild(0).GetComponent<Image>().color;
                 l.a = o.a;
-                leaderboardButton.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color = l;
+                leaderboardButton.transform.GetChild(0).GetChild(0).GetComponent<Image>().color = l;
             }
             yield return new WaitForEndOfFrame();
         }
@@ -413,9 +413,9 @@ public class StartManager : MonoBehaviour
                 Color m = leaderboardButton.transform.GetChild(0).GetComponent<Image>().color;
                 m.a = o.a;
                 leaderboardButton.transform.GetChild(0).GetComponent<Image>().color = m;
-                Color l = leaderboardButton.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color;
+                Color l = leaderboardButton.transform.GetChild(0).GetChild(0).GetComponent<Image>().color;
                 l.a = o.a;
-                leaderboardButton.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color = l;
+                leaderboardButton.transform.GetChild(0).GetChild(0).GetComponent<Image>().color = l;
             }
             #endregion
 
@@ -498,9 +498,9 @@ public class StartManager : MonoBehaviour
                 Color m = leaderboardButton.transform.GetChild(0).GetComponent<Image>().color;
                 m.a = o.a;
                 leaderboardButton.transform.GetChild(0).GetComponent<Image>().color = m;
-                Color l = leaderboardButton.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color;
+                Color l = leaderboardButton.transform.GetChild(0).GetChild(0).GetComponent<Image>().color;
                 l.a = o.a;
-                leaderboardButton.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().color = l;
+                leaderboardButton.transform.GetChild(0).GetChild(0).GetComponent<Image>().color = l;
             }
             #endregion
             
