@@ -23,15 +23,15 @@ public class LevelZone : MonoBehaviour
     {
         if (unlocked)
         {
-            Color _current = shader.GetComponent<SpriteRenderer>().color;
-            _current.a = 100f / 255;
-            shader.GetComponent<SpriteRenderer>().color = _current;
+            Color current = shader.GetComponent<SpriteRenderer>().color;
+            current.a = 100f / 255;
+            shader.GetComponent<SpriteRenderer>().color = current;
         }
         else
         {
-            Color _current = shader.GetComponent<SpriteRenderer>().color;
-            _current.a = 200f / 255;
-            shader.GetComponent<SpriteRenderer>().color = _current;
+            Color current = shader.GetComponent<SpriteRenderer>().color;
+            current.a = 200f / 255;
+            shader.GetComponent<SpriteRenderer>().color = current;
         }
         if (bestScore != null)
             bestScore.text = DataManager.GetBestScore(sceneName).ToString();

@@ -9,8 +9,8 @@ public class RedStar : Star {
     public override void Start()
     {
         base.Start();
-        var shode = GetComponent<ParticleSystem>().shape;
+        var shape = GetComponent<ParticleSystem>().shape;
         // One spread per star. The int Random.Range excludes the max, so every index is valid.
-        shode.arcSpread = possibleSpreads[Random.Range(0, possibleSpreads.Length)];
+        shape.arcSpread = possibleSpreads[Random.Range(0, possibleSpreads.Length)];
     }
 }

@@ -9,12 +9,12 @@ public class VolumeSlider : MonoBehaviour
     {
         if (!moveSound.isPlaying){moveSound.Play();}        
 
-        float _volume = GetComponent<Slider>().value;
-        AudioListener.volume = _volume;
-        DataManager.SetVolume(_volume);
+        float volume = GetComponent<Slider>().value;
+        AudioListener.volume = volume;
+        DataManager.SetVolume(volume);
         // StartManager.Instance must already be set, or this throws before the change reaches the
         // menu.
-        StartManager.Instance.SetMaxVolume(_volume);
+        StartManager.Instance.SetMaxVolume(volume);
 
     
     }

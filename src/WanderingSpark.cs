@@ -28,7 +28,7 @@ public class WanderingSpark : Spark
     public Gradient winLineColor;
     public string nextLevelID;
     #endregion
-    #region Privlate members
+    #region Private members
     protected Vector3 lastFramePos;
     protected Vector3 posAtLastSpawn;
 
