@@ -134,7 +134,7 @@ public class WanderingSpark : Spark
         // Endless shows distance covered, e.g. 500 - 320 = 180; normal mode shows distance
         // remaining, 320.
         if (_endlessMode)
-            GUIManager.SetScore((int)(StartManager.CurrentLevelDistance() - _distance));
+            GUIManager.SetScore((int)(levelDistance - _distance));
         else
             GUIManager.SetScore((int)_distance);
 
@@ -161,7 +161,7 @@ public class WanderingSpark : Spark
             {
                 // Endless speed grows logarithmically: 90 units covered gives speed + log10(10) =
                 // speed + 1.
-                currSpeed = speed + Mathf.Log10(1f + (StartManager.CurrentLevelDistance() - _distance) / 10f);
+                currSpeed = speed + Mathf.Log10(1f + (levelDistance - _distance) / 10f);
             }
             else
             {
@@ -346,7 +346,7 @@ public class WanderingSpark : Spark
             {
                 DataManager.SetBestScore(activeSceneName, (int)distFromEnd);
                 StartManager.NewRecord(true, activeSceneName);
-                StartManager.SetGooglePlayScore(SceneManager.GetActiveScene().name, (int)distFromEnd);
+                StartManager.SetGooglePlayScore(activeSceneName, (int)distFromEnd);
             }
             else
             {
