@@ -222,18 +222,18 @@ public class WanderingSpark : Spark
     }
 
     /// <summary>
-    /// Weighted roll over the SpawnData entries whose distance window contains distFromEnd; the
+    /// Weighted roll over the SpawnData entries whose distance window contains distFromStart; the
     /// last array entry is the fallback and is never weighed.
     /// </summary>
     protected void SpawnObject(float matterSpawnRate = 2)
     {
         if (_spawning)
         {
-            float distFromEnd = StartManager.CurrentLevelDistance() - _distance;
+            float distFromStart = StartManager.CurrentLevelDistance() - _distance;
             bool[] spawnsInRange = new bool[spawns.Length];
             for (int i = 0; i < spawns.Length; i++)
             {
-                if (spawns[i].minDistance <= distFromEnd && spawns[i].maxDistance >= distFromEnd)
+                if (spawns[i].minDistance <= distFromStart && spawns[i].maxDistance >= distFromStart)
                 {
                     spawnsInRange[i] = true;
                 }
@@ -338,25 +338,25 @@ public class WanderingSpark : Spark
     /// </summary>
     public override void Death()
     {
-        float distFromEnd = StartManager.CurrentLevelDistance() - _distance;
+        float distFromStart = StartManager.CurrentLevelDistance() - _distance;
         if (_endlessMode)
         {
             string activeSceneName = SceneManager.GetActiveScene().name;
-            if (DataManager.GetBestScore(activeSceneName) < distFromEnd)
+            if (DataManager.GetBestScore(activeSceneName) < distFromStart)
             {
-                DataManager.SetBestScore(activeSceneName, (int)distFromEnd);
+                DataManager.SetBestScore(activeSceneName, (int)distFromStart);
                 StartManager.NewRecord(true, activeSceneName);
-                StartManager.SetGooglePlayScore(activeSceneName, (int)distFromEnd);
+                StartManager.SetGooglePlayScore(activeSceneName, (int)distFromStart);
             }
             else
             {
                 StartManager.NewRecord(false, string.Empty);
             }
         }
-        else if (DataManager.GetBestDistance() < distFromEnd)
+        else if (DataManager.GetBestDistance() < distFromStart)
         {
             if (SceneManager.GetActiveScene().name == StartManager.CurrentFurthestScene())
-                DataManager.SetBestDistance((int)distFromEnd);
+                DataManager.SetBestDistance((int)distFromStart);
         }
         base.Death();
     }
