@@ -2,12 +2,10 @@ using UnityEngine;
 using TMPro;
 
 /// <summary>
-/// Serializable so Unity can edit and save it in the inspector. The distances are whole units.
+/// Basic data for things that will (presumably) be spawned. Serializable so Unity can edit and
+/// save it in the inspector. The distances are whole units.
 /// </summary>
 [System.Serializable]
-/// <summary>
-/// Basic data for things that will (presumably) be spawned
-/// </summary>
 public class SpawnData
 {
     /// <summary>
@@ -16,17 +14,17 @@ public class SpawnData
     public GameObject obj;
 
     /// <summary>
-    /// min y coords away from the spark
+    /// Least distance from the start at which it spawns
     /// </summary>
     public int minDistance;
 
     /// <summary>
-    /// max y coords away from the spark
+    /// Greatest distance from the start at which it spawns
     /// </summary>
     public int maxDistance;
 
     /// <summary>
-    /// X distance away from the spark
+    /// Weight in the roll among the entries in range
     /// </summary>
     public int frequencey;
 }
